@@ -86,7 +86,7 @@ namespace DispManager.Communication
         protected override void ComJobDispatcher_FinishedHook(object sender)
         {
             // A failed channel leaves Result as the base class or dispatcher set it.
-            if (ComChannels[0].Error != ComErrorEvents.Success)
+            if (ComChannels[0].Error != ComJobError.OK)
                 return;
 
             switch (TransferMode)

@@ -301,7 +301,7 @@ namespace FontManager.CmdHandler
 			// A failed receive leaves the current set unchanged. On success the file name is
 			// cleared and the set is marked modified, so received data is treated as unsaved and
 			// not tied to a file.
-			if (comProtocol.Result == ComResult.Success)
+			if (comProtocol.Result == TransferResult.Success)
 			{
 				SXCharsetHandler.FontFileName = "";
 				SXCharsetHandler.CharacterSet = comProtocol.CharacterSet;

@@ -38,7 +38,7 @@ namespace FontManager.Communication
       // mode needs its own branch here.
       if (comSettings.CommunicationMode == CommunicationMode.ComPort)
         return CreateSerialCom(comSettings);
-      else if (comSettings.CommunicationMode == CommunicationMode.Ethernet)
+      else if (comSettings.CommunicationMode == CommunicationMode.TcpIp)
         return CreateTcpCom(comSettings);
       else
         throw new NotImplementedException("CommunicationMode");

@@ -147,7 +147,7 @@ namespace FontManager.Communication
           // BytesToReceive means the receive length is unknown, so int.MaxValue is used as the
           // upper bound.
           int maxBytes = 0;
-          if (comProtocol.TransferMode == TransferMode.Transmit)
+          if (comProtocol.TransferMode == TransferMode.Send)
             maxBytes = comProtocol.BytesToTransmit;
           else if (comProtocol.TransferMode == TransferMode.Receive)
             maxBytes = comProtocol.BytesToReceive < 0 ? int.MaxValue : comProtocol.BytesToReceive;
@@ -641,10 +641,10 @@ namespace FontManager.Communication
     {
       // Any mode other than Transmit reports received bytes. maxBytes uses the same rule as in
       // Transmit, so the bar range stays in step with a changing total.
-      int bytesTransferred = (_activeComProtocol.TransferMode == TransferMode.Transmit) ?
+      int bytesTransferred = (_activeComProtocol.TransferMode == TransferMode.Send) ?
                               _activeComProtocol.BytesTransmitted : _activeComProtocol.BytesReceived;
       int maxBytes = 0;
-      if (_activeComProtocol.TransferMode == TransferMode.Transmit)
+      if (_activeComProtocol.TransferMode == TransferMode.Send)
         maxBytes = _activeComProtocol.BytesToTransmit;
       else if (_activeComProtocol.TransferMode == TransferMode.Receive)
         maxBytes = _activeComProtocol.BytesToReceive < 0 ? int.MaxValue : _activeComProtocol.BytesToReceive;

@@ -202,7 +202,7 @@ namespace FontManager.ViewModel
                 BaudRate = comSettings.Baudrate.ToString();
                 ComPort = comSettings.ComPort;
                 DeviceAdr = GetDevAdr(comSettings);
-            }else if(comSettings.CommunicationMode == CommunicationMode.IPEthernt)
+            }else if(comSettings.CommunicationMode == CommunicationMode.TcpIp)
             {
                 Comment = "TCP";
                 IpAdr = comSettings.IpAdr;

@@ -30,7 +30,7 @@ namespace FontManager.Components.Storage
         public BinaryIsolatedStorage()
         {
             Error = "";
-            _dirName = DispManager.Components.Helper.MyAssemblyInfo.ProductName();
+            _dirName = FontManager.Components.Helper.MyAssemblyInfo.ProductName();
             _isoStore = IsolatedStorageFile.GetUserStoreForAssembly();
             // The result is ignored. If directory creation fails, the later stream operations fail
             // and set Error instead.
