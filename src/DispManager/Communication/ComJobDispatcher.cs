@@ -11,6 +11,8 @@ namespace DispManager.Communication
     {
         #region Members
 
+        private const int POLL_MS = 50;
+
         private readonly IComChannel _comChannel;
         private List<ComJob> _jobList = new List<ComJob>();
         private readonly AutoResetEvent _eotEvent = new AutoResetEvent(false);
@@ -178,7 +180,9 @@ namespace DispManager.Communication
                 BytesTransmitted += count;
             }
 
-            // collect the response until the job says it is complete
+            // collect the response until the job says it is complete; the job is asked again
+            // every poll interval, since a job may report completion only on a later call
+            DateTime deadline = DateTime.Now.AddMilliseconds(job.ResponseToutms);
             while (true)
             {
                 if (_abortEvent.WaitOne(0))
@@ -186,12 +190,17 @@ namespace DispManager.Communication
                 if (job.CheckResponseComplete())
                     return ComJobError.OK;
 
-                int signaled = WaitHandle.WaitAny(new WaitHandle[] { _abortEvent, _rxDataEvent }, job.ResponseToutms);
-                if (signaled == WaitHandle.WaitTimeout)
-                    return ComJobError.ToutErr;
+                int signaled = WaitHandle.WaitAny(new WaitHandle[] { _abortEvent, _rxDataEvent }, POLL_MS);
                 if (signaled == 0)
                     return ComJobError.AbortedErr;
+                if (signaled == WaitHandle.WaitTimeout)
+                {
+                    if (DateTime.Now >= deadline)
+                        return ComJobError.ToutErr;
+                    continue;
+                }
 
+                deadline = DateTime.Now.AddMilliseconds(job.ResponseToutms);
                 byte[] rxData = _comChannel.Read();
                 job.AddToResponse(rxData);
                 BytesReceived += rxData.Length;
