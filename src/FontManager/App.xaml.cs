@@ -1,5 +1,10 @@
+using System;
+using System.Globalization;
 using System.Resources;
+using System.Threading;
 using System.Windows;
+using FontManager.Components.Storage;
+using FontManager.SplashScreen;
 
 namespace FontManager
 {
@@ -17,5 +22,54 @@ namespace FontManager
         {
             get { return _resx; }
         }
+
+        #region Start-up
+
+        /// <summary>
+        /// Sets the saved interface language, shows the splash screen while the main window is
+        /// built and closes it once the window has drawn its content.
+        /// </summary>
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+
+            // Must come before the first text is read: FontManagerCommands reads its texts once,
+            // when its type is first used by the main window.
+            SetUICulture();
+
+            SplashScreenManager.CreateSplashScreen();
+
+            MainWindow mainWindow = new MainWindow();
+            this.MainWindow = mainWindow;
+            mainWindow.ContentRendered += HandleMainWindowContentRendered;
+            mainWindow.Show();
+        }
+
+        #endregion
+
+        #region Private methods
+
+        /// <summary>
+        /// The language chosen with SwitchLanguage is saved and takes effect here, at the next
+        /// start; auto keeps the operating system's UI culture.
+        /// </summary>
+        private static void SetUICulture()
+        {
+            UILang lang = new LayoutSettings().Language;
+            if (lang == UILang.auto)
+                return;
+
+            CultureInfo culture = new CultureInfo(lang.ToString());
+            Thread.CurrentThread.CurrentUICulture = culture;
+            CultureInfo.DefaultThreadCurrentUICulture = culture;
+        }
+
+        private void HandleMainWindowContentRendered(object sender, EventArgs e)
+        {
+            ((Window)sender).ContentRendered -= HandleMainWindowContentRendered;
+            SplashScreenManager.CloseSplashScreen();
+        }
+
+        #endregion
     }
 }
