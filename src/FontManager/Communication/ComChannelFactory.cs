@@ -34,7 +34,7 @@ namespace FontManager.Communication
     /// <param name="comSettings">Communication settings for com channel to retrun.</param>
     protected virtual IComChannel CreateComChannel(CommunicationSettings comSettings)
     {
-      // Only ComPort and Ethernet modes produce a channel. Any other mode value throws, so a new
+      // Only ComPort and TcpIp modes produce a channel. Any other mode value throws, so a new
       // mode needs its own branch here.
       if (comSettings.CommunicationMode == CommunicationMode.ComPort)
         return CreateSerialCom(comSettings);
