@@ -29,15 +29,15 @@ namespace FontManager.Components.SXCharSet
             // Full-height sets use two bytes per column. For example, a 10-column full-height
             // glyph gives 20 bytes per row of the array.
             int fontHeight = CharacterSet.Height == FontHeight.Half ? 1 : 2;
-            // The column count is taken from row 0 of glyph 0, so every glyph must have the same
-            // width. An empty set throws here.
-            sb.Append(string.Format("static readonly byte[,] charset = new byte[{0},{1}]", CharacterSet.CharacterCount, CharacterSet.GetCharacter(0)[0].Length * fontHeight));
+            // The column count is taken from row 0 of the first glyph (code StartMapping), so every
+            // glyph must have the same width. An empty set throws here.
+            sb.Append(string.Format("static readonly byte[,] charset = new byte[{0},{1}]", CharacterSet.CharacterCount, CharacterSet.GetCharacter(CharacterSet.StartMapping)[0].Length * fontHeight));
             sb.AppendLine();
             sb.AppendLine("{");
             for (int i = 0; i < CharacterSet.CharacterCount; i++)
             {
                 sb.Append("{ ");
-                byte[] b = CharMatrixToByteArray(CharacterSet.GetCharacter(i));
+                byte[] b = CharMatrixToByteArray(CharacterSet.GetCharacter(CharacterSet.StartMapping + i));
 
                 for (int j = 0; j < b.Length; j++)
                 {
@@ -58,7 +58,7 @@ namespace FontManager.Components.SXCharSet
                 }
 
                 // Each line ends with a comment giving the character code in hex.
-                sb.Append(string.Format("  // 0x{0:X2}", i));
+                sb.Append(string.Format("  // 0x{0:X2}", CharacterSet.StartMapping + i));
                 sb.AppendLine();
             }
             sb.AppendLine("};");
@@ -77,12 +77,12 @@ namespace FontManager.Components.SXCharSet
             int fontHeight = CharacterSet.Height == FontHeight.Half ? 1 : 2;
             // Unlike the C# form, each glyph's bytes are written flat, without inner braces. C
             // accepts this as brace elision.
-            sb.Append(string.Format("const unsigned char charset[{0}][{1}] = ", CharacterSet.CharacterCount, CharacterSet.GetCharacter(0)[0].Length * fontHeight));
+            sb.Append(string.Format("const unsigned char charset[{0}][{1}] = ", CharacterSet.CharacterCount, CharacterSet.GetCharacter(CharacterSet.StartMapping)[0].Length * fontHeight));
             sb.AppendLine();
             sb.AppendLine("{");
             for (int i = 0; i < CharacterSet.CharacterCount; i++)
             {
-                byte[] b = CharMatrixToByteArray(CharacterSet.GetCharacter(i));
+                byte[] b = CharMatrixToByteArray(CharacterSet.GetCharacter(CharacterSet.StartMapping + i));
                 for (int j = 0; j < b.Length; j++)
                 {
                     sb.Append(string.Format("0x{0:X2}", b[j]));
@@ -100,7 +100,7 @@ namespace FontManager.Components.SXCharSet
                     sb.Append(" ");
                 }
 
-                sb.Append(string.Format("  // 0x{0:X2}", i));
+                sb.Append(string.Format("  // 0x{0:X2}", CharacterSet.StartMapping + i));
                 sb.AppendLine();
             }
             sb.AppendLine("};");

@@ -40,7 +40,7 @@ namespace Pelmeto.SXTools.Fonts {
 			// offset charSet: header
 			CharsetHeader offsetHeader = this._sxCharacterSet.Header;
 			// cpu charSet: character height in byte
-			int charHeightByte = (this._sxCharacterSet.Height == FontHeight.Half ? 8 : offsetHeader.yPixel) / 8;
+			int charHeightByte = (this._sxCharacterSet.Height == FontHeight.Half ? 8 : 16) / 8;
 			// cpu charSet: proportional space width in columns	
 			int propSpaceWidth = 0;
 			// Mono fonts get no padding columns, so the padding buffer below is empty and writes
