@@ -18,7 +18,7 @@ namespace FontManager.Tests
             CommunicationSettings settings = new CommunicationSettings
             {
                 CommunicationMode = mode, ComPort = "COM7", Baudrate = 57600, StopBits = StopBits.Two,
-                Parity = Parity.Even, Handshake = Handshake.RequestToSend, DataBits = 7, IpAdr = "10.1.2.3",
+                Parity = Parity.Even, Handshake = Handshake.RequestToSend, DataBits = 7, IpAdr = "127.0.0.2",
                 TcpPort = 9100, DevAdrEnabled = true, DeviceAdr = 500, DevAdrDigits = digits
             };
             ComSettingsDataConverter converter = new ComSettingsDataConverter();
@@ -33,7 +33,7 @@ namespace FontManager.Tests
             CommunicationSettings back = new CommunicationSettings();
             converter.ToComSettings(data, back);
             Assert.Equal(
-                new object[] { mode, "COM7", 57600, StopBits.Two, Parity.Even, Handshake.RequestToSend, 7, "10.1.2.3", 9100, true, deviceAdr, digits },
+                new object[] { mode, "COM7", 57600, StopBits.Two, Parity.Even, Handshake.RequestToSend, 7, "127.0.0.2", 9100, true, deviceAdr, digits },
                 new object[] { back.CommunicationMode, back.ComPort, back.Baudrate, back.StopBits, back.Parity, back.Handshake, back.DataBits, back.IpAdr, back.TcpPort, back.DevAdrEnabled, back.DeviceAdr, back.DevAdrDigits });
         }
     }
