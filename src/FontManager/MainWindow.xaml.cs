@@ -4,6 +4,7 @@ using System.Windows;
 using FontManager.CmdHandler;
 using FontManager.Communication;
 using FontManager.Components.Storage;
+using FontManager.Components.SXCharSet;
 using FontManager.Dialogs;
 using FontManager.ViewModel;
 
@@ -76,6 +77,10 @@ namespace FontManager
 
             _exitCmdHandler = new ExitCmdHandler();
             _exitCmdHandler.AddCommandBindings(this);
+
+            // A blank set of the wizard's starting size, so that nothing the window enables meets
+            // a null set.
+            _mainWndVM.CharacterSet = SXCharacterSetGenerator.AcalaCharset5x7();
         }
 
         #endregion
