@@ -56,6 +56,26 @@ namespace FontManager.Tests
             for (int code = font.StartMapping; code <= font.EndMapping; code++)
                 Assert.Equal(font.GetCharacter(code), received.GetCharacter(code));
             Assert.Contains("kept " + (yPixel > 8 ? "full" : "half") + " font", _log.ToString());
+
+            // The received set can be sent on as it is.
+            receive.TransferMode = TransferMode.Send;
+            Assert.Equal(TransferResult.Success, Run(receive, 1024).Result);
+        }
+
+        [Fact]
+        public void FailingReadHandlerClosesTheChannel()
+        {
+            SXCharacterSet font = new SXCharacterSet();
+            font.Create(6, 8, 0x20, 0x21, FontSpacing.Mono);
+            Run(new SXFontComProtocolEx { TransferMode = TransferMode.Send, CharacterSet = font }, 0);
+            ManualResetEvent closed = new ManualResetEvent(false);
+            _tcpCom.ClosedByRemoteStation += (s, e) => closed.Set();
+            _tcpCom.RxData += (s, e) => { throw new InvalidOperationException(); };
+            byte[] query = System.Text.Encoding.ASCII.GetBytes("$R3\r\n");
+            _tcpCom.TransmitAsync(query, 0, query.Length);
+
+            Assert.True(closed.WaitOne(2000));
+            Assert.False(_tcpCom.IsConnected);
         }
 
         [Fact]

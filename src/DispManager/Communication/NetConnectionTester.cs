@@ -54,14 +54,16 @@ namespace DispManager.Communication
             PingProcessInfo.UseShellExecute = false;
             PingProcessInfo.RedirectStandardOutput = true;
 
-            Process myPingProcess = Process.Start(PingProcessInfo);
-            // Standard output is read to the end before WaitForExit, so a full output pipe cannot
-            // block ping.exe while this waits.
-            myPingProcess.StandardOutput.ReadToEnd();
-            myPingProcess.WaitForExit();
+            using (Process myPingProcess = Process.Start(PingProcessInfo))
+            {
+                // Standard output is read to the end before WaitForExit, so a full output pipe
+                // cannot block ping.exe while this waits.
+                myPingProcess.StandardOutput.ReadToEnd();
+                myPingProcess.WaitForExit();
 
-            // ping.exe exit code 0 is taken as reachable.
-            return (myPingProcess.ExitCode == 0);
+                // ping.exe exit code 0 is taken as reachable.
+                return (myPingProcess.ExitCode == 0);
+            }
         }
 
         /// <summary>
@@ -70,24 +72,33 @@ namespace DispManager.Communication
         /// </summary>
         public bool DoPingEx(int count)
         {
-            Ping pingSender = new Ping();
-            PingOptions options = new PingOptions();
-            options.DontFragment = true;
-
-            // Create a buffer of 32 bytes of data to be transmitted.
-            string data = "aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa";
-            byte[] buffer = Encoding.ASCII.GetBytes(data);
-            // Timeout in milliseconds per echo request.
-            int timeout = 120;
-            bool pingOk = false;
-
-            for (int i = 0; i < count; i++)
+            using (Ping pingSender = new Ping())
             {
-                PingReply reply = pingSender.Send(Address, timeout, buffer, options);
-                if (reply.Status == IPStatus.Success)
-                    pingOk = true;
+                PingOptions options = new PingOptions();
+                options.DontFragment = true;
+
+                // Create a buffer of 32 bytes of data to be transmitted.
+                string data = "aaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa";
+                byte[] buffer = Encoding.ASCII.GetBytes(data);
+                // Timeout in milliseconds per echo request.
+                int timeout = 120;
+                bool pingOk = false;
+
+                for (int i = 0; i < count; i++)
+                {
+                    // A host name that cannot be resolved throws instead of replying; it counts as
+                    // no reply.
+                    try
+                    {
+                        PingReply reply = pingSender.Send(Address, timeout, buffer, options);
+                        if (reply.Status == IPStatus.Success)
+                            pingOk = true;
+                    }
+                    catch (PingException)
+                    { }
+                }
+                return pingOk;
             }
-            return pingOk;
         }
     }
 }

@@ -241,9 +241,9 @@ namespace DispManager.Communication
             SXCharacterSet charSetBGA = new SXCharacterSet();
             SXCpuCharacterSetConverter converter = new SXCpuCharacterSetConverter(charSetBGA);
             converter.ToPCFormat(charSet, 0, charSet.Length);
-            // On success the received set replaces the current CharacterSet; on failure the old
-            // one stays.
-            _sxCharacterSet = charSetBGA;
+            // On success the received set replaces the current CharacterSet and its send bytes;
+            // on failure the old one stays.
+            CharacterSet = charSetBGA;
             return true;
         }
     }

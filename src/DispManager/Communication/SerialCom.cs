@@ -305,6 +305,12 @@ namespace DispManager.Communication
             }
             catch (TimeoutException)
             { }
+            // Close or Disconnect while draining: the closed port throws here; nothing is left to
+            // read.
+            catch (InvalidOperationException)
+            { }
+            catch (System.IO.IOException)
+            { }
             catch (Exception ex)
             {
                 throw ex;

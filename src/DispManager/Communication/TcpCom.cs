@@ -263,9 +263,9 @@ namespace DispManager.Communication
                         // The data is copied out before the next BeginRead reuses _rxBuffer.
                         AddRxData(_rxBuffer, bytesRead);
                         OnRxData();
-                        // Re-arms on the _netStream field, which Close sets to null if it ran
-                        // meanwhile.
-                        _netStream.BeginRead(_rxBuffer, 0, _rxBuffer.Length, NetStreamReadDone, _netStream);
+                        // Re-arms on the stream this read came from; if Close ran meanwhile it is
+                        // disposed, so no second read starts on a new connection's stream.
+                        netStream.BeginRead(_rxBuffer, 0, _rxBuffer.Length, NetStreamReadDone, netStream);
                     }
                 }
                 catch (IOException)
@@ -279,9 +279,14 @@ namespace DispManager.Communication
                 // when closing we an receive an ObjectDisposedException
                 catch (ObjectDisposedException)
                 { }
-                // if something horrible happens like an aborted thread
+                // Any other error, such as a throwing RxData handler, ends reception, so the
+                // channel is closed and reported like a lost connection.
                 catch (Exception)
-                { }
+                {
+                    bool disposed = _disposed;
+                    Close();
+                    OnClosedByRemoteStation(new ComChannelClosedEventArgs(disposed));
+                }
             }
             catch (Exception ex)
             {
@@ -298,6 +303,7 @@ namespace DispManager.Communication
             }
             catch (Exception ex)
             {
+                _isBusy = false;
                 ComChannelEotResultEventArgs comArgs = new ComChannelEotResultEventArgs(false, ex.Message);
                 OnEot(comArgs);
             }
