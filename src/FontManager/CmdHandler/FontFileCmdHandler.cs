@@ -217,9 +217,9 @@ namespace FontManager.CmdHandler
                 FontWizardDataConverter converter = new FontWizardDataConverter();
                 SXCharacterSet sxCharacterSet = converter.ToSXCharacterSet(result);
 
-                // The new font is written to disk before it becomes the current set; the result of
-                // StoreFont is not checked, so the file name is set even if the write failed.
-                this.StoreFont(sxCharacterSet, result.FullFileName);
+                // The new font is written to disk before it becomes the current set; if the write
+                // failed, the current font stays.
+                if (this.StoreFont(sxCharacterSet, result.FullFileName) == false) { return; }
                 this.SXCharSetHandler.FontFileName = result.FullFileName;
                 this.SXCharSetHandler.CharacterSet = sxCharacterSet;
             }
@@ -270,13 +270,20 @@ namespace FontManager.CmdHandler
             if (sxCharacterSet == null) { throw new ArgumentNullException("sxCharacterSet"); }
             if (fileName == null) { throw new ArgumentNullException("fileName"); }
 
-            // Only IOException is turned into a message box and a false result; other exceptions
-            // from Store reach the caller.
+            // IOException and a denied access are turned into a message box and a false result;
+            // other exceptions from Store reach the caller.
             try
             {
                 sxCharacterSet.Store(fileName);
             }
             catch (IOException excptn)
+            {
+                System.Windows.MessageBox.Show(excptn.Message
+                                              , App.Resx.GetString("appName")
+                                              , MessageBoxButton.OK);
+                return (false);
+            }
+            catch (UnauthorizedAccessException excptn)
             {
                 System.Windows.MessageBox.Show(excptn.Message
                                               , App.Resx.GetString("appName")
@@ -310,6 +317,14 @@ namespace FontManager.CmdHandler
             catch (ArgumentException argExcptn)
             {
                 System.Windows.MessageBox.Show(argExcptn.Message
+                                              , App.Resx.GetString("appName")
+                                              , MessageBoxButton.OK
+                                              , MessageBoxImage.Error);
+                return (false);
+            }
+            catch (UnauthorizedAccessException accessExcptn)
+            {
+                System.Windows.MessageBox.Show(accessExcptn.Message
                                               , App.Resx.GetString("appName")
                                               , MessageBoxButton.OK
                                               , MessageBoxImage.Error);

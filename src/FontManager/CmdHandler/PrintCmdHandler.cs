@@ -170,9 +170,16 @@ namespace FontManager.CmdHandler
                     // would otherwise work on the old package contents.
                     if (File.Exists(fileName)) { File.Delete(fileName); }
                     XpsDocument xpsDocument = new XpsDocument(fileName, FileAccess.ReadWrite);
-                    System.Windows.Xps.XpsDocumentWriter xw = XpsDocument.CreateXpsDocumentWriter(xpsDocument);
-                    xw.Write(myFixedDoc);
-                    xpsDocument.Close();
+                    // The package is also closed when writing fails, so the file is not left locked.
+                    try
+                    {
+                        System.Windows.Xps.XpsDocumentWriter xw = XpsDocument.CreateXpsDocumentWriter(xpsDocument);
+                        xw.Write(myFixedDoc);
+                    }
+                    finally
+                    {
+                        xpsDocument.Close();
+                    }
                     Mouse.OverrideCursor = prevCursor;
                     // After the file is closed, it is opened with whatever program the system
                     // associates with .xps.
@@ -182,6 +189,11 @@ namespace FontManager.CmdHandler
                 {
                     // The cursor is restored here as well, since an IOException skips the restore
                     // in the try block.
+                    Mouse.OverrideCursor = prevCursor;
+                    System.Windows.MessageBox.Show(excptn.Message);
+                }
+                catch (UnauthorizedAccessException excptn)
+                {
                     Mouse.OverrideCursor = prevCursor;
                     System.Windows.MessageBox.Show(excptn.Message);
                 }

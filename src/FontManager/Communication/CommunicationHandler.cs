@@ -402,8 +402,7 @@ namespace FontManager.Communication
       // The AsyncState property returns the state object associated with the asynchronous operation. Usually the async. fct.
       Func<bool> tc = (Func<bool>)ar.AsyncState;
 
-      // Rethrowing with "throw ex" resets the stack trace. An exception here surfaces on the
-      // thread-pool callback thread.
+      // A connect that throws ends like a failed one: the dialog closes and its message is shown.
       try
       {
         // complete pending asynchroneous connection to communication channel
@@ -422,8 +421,10 @@ namespace FontManager.Communication
       }
       catch (Exception ex)
       {
-        // re-throw current exception
-        throw ex;
+        ConnectError = ex.Message;
+        CloseConnectDlg();
+        ShowConnectError();
+        OnConnectAsyncCompleted();
       }
 
     } // function
@@ -440,7 +441,7 @@ namespace FontManager.Communication
       {
         System.Text.StringBuilder msgBoxText = new System.Text.StringBuilder(_res.GetString("msgErrConnection"));
         msgBoxText.AppendLine();
-        msgBoxText.Append(_comJobDispatcher.ComChannel.ConnectError);
+        msgBoxText.Append(ConnectError);
 
         MessageBox.Show(msgBoxText.ToString(), App.Resx.GetString("appName"), MessageBoxButton.OK, MessageBoxImage.Hand);
       }

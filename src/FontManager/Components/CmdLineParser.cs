@@ -22,14 +22,18 @@ namespace FontManager.Components
                 return "";
             }
             string ret = "";
-            foreach (string s in args)
+            for (int i = 0; i < args.Length; i++)
             {
+                string s = args[i];
                 // The file name follows the switch directly or after spaces, as in "/oname.fnt".
                 // Only the first match is used. The match is case-sensitive.
                 if (s.StartsWith(OPEN_SWITCH))
                 {
                     ret = s.Substring(OPEN_SWITCH.Length, s.Length - OPEN_SWITCH.Length);
                     ret = ret.Trim();
+                    // After a space the name arrives as the next argument.
+                    if (ret.Length == 0 && i + 1 < args.Length)
+                        ret = args[i + 1].Trim();
                     break;
                 }
             }

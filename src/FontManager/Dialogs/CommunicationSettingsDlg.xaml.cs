@@ -82,10 +82,11 @@ namespace FontManager.Dialogs
 
         void HandleOkCommandExecuted(object sender, ExecutedRoutedEventArgs e)
         {
-            // The cast on the next line throws if no baud rate is current.
+            // If no baud rate is current, the stored one is kept.
             ICollectionView myCV = CollectionViewSource.GetDefaultView(_data.BaudRateRange);
             
-            _data.Baudrate = (Int32) myCV.CurrentItem;
+            if (myCV.CurrentItem != null)
+                _data.Baudrate = (Int32) myCV.CurrentItem;
 
             myCV = CollectionViewSource.GetDefaultView(_data.ComPortRange);
             String comPortStr = myCV.CurrentItem as string;

@@ -77,10 +77,12 @@ namespace FontManager.SplashScreen
         /// </summary>
         public static void CloseSplashScreen()
         {
-            // Does nothing if no splash is showing or it has already been closed.
-            if (_splashVM != null)
+            // Does nothing if no splash is showing or it has already been closed. The field is
+            // read once, since the splash thread may clear it meanwhile.
+            FontManagerSplashVM splashVM = _splashVM;
+            if (splashVM != null)
             {
-                _splashVM.Dispatcher.BeginInvoke(new Action(() =>
+                splashVM.Dispatcher.BeginInvoke(new Action(() =>
                                                             {
                                                                 // Checked again on the splash thread because an
                                                                 // earlier queued close may already have cleared the
@@ -103,9 +105,10 @@ namespace FontManager.SplashScreen
         /// </summary>
         public static void ActivateSplash()
         {
-            if (_splashVM != null)
+            FontManagerSplashVM splashVM = _splashVM;
+            if (splashVM != null)
             {
-                _splashVM.Dispatcher.BeginInvoke(new Action(() =>
+                splashVM.Dispatcher.BeginInvoke(new Action(() =>
                                                             {
                                                                 if (_splashWnd != null)
                                                                 {

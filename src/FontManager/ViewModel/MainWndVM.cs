@@ -731,8 +731,8 @@ namespace FontManager.ViewModel
                 RegisterDotMatrixPropertyChanged(true);
                 UpdateCharacterNames();
                 // Index 0 is the set's StartMapping and loads the first group of three characters.
-                // If the index was already 0 the setter does nothing, so the view keeps the
-                // matrices just created.
+                // The index is cleared first so the group loads even if 0 was already selected.
+                _selectedCharacterIndex = -1;
                 SelectedCharacterIndex = 0;
             }
         }

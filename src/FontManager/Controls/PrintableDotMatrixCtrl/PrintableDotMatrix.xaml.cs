@@ -15,11 +15,10 @@ namespace FontManager.Controls.PrintableDotMatrixCtrl
     public partial class PrintableDotMatrix : UserControl
     {
         /// <summary>
-        /// The registered name differs from the CLR wrapper name, so bindings and styles must use
-        /// "MatrixSizeProperty" to reach this value. The default is a 2 by 2 grid.
+        /// The default is a 2 by 2 grid.
         /// </summary>
         public static readonly DependencyProperty MatrixSizeProperty =
-           DependencyProperty.Register("MatrixSizeProperty", typeof(Size), typeof(PrintableDotMatrix),
+           DependencyProperty.Register("MatrixSize", typeof(Size), typeof(PrintableDotMatrix),
                 new FrameworkPropertyMetadata(new Size(2, 2), OnMatrixSizeChanged));
 
         public Size MatrixSize
@@ -29,7 +28,7 @@ namespace FontManager.Controls.PrintableDotMatrixCtrl
         }
 
         public static readonly DependencyProperty MyContentProperty =
-           DependencyProperty.Register("MyContentProperty", typeof(string), typeof(PrintableDotMatrix));
+           DependencyProperty.Register("MyContent", typeof(string), typeof(PrintableDotMatrix));
 
         public string MyContent
         {
@@ -374,7 +373,7 @@ namespace FontManager.Controls.PrintableDotMatrixCtrl
             // the reference with a new block.
             _txtBlockBottom = textBlock;
             Grid.SetColumn(textBlock, rowColOffset);
-            Grid.SetColumnSpan(textBlock, columns);
+            Grid.SetColumnSpan(textBlock, Math.Max(columns, 1));
             Grid.SetRow(textBlock, rows+rowColOffset);
             grid.Children.Add(textBlock);
         }

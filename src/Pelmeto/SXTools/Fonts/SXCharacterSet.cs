@@ -522,6 +522,15 @@ namespace Pelmeto.SXTools.Fonts
                 throw new ArgumentOutOfRangeException("header.fontSpacing");
             }
 
+            // Checked here as well, so a bad border leaves the set as it was.
+            if(header.lBorder<0 || header.lBorder>header.xPixel){
+                throw new ArgumentOutOfRangeException("header.lBorder");
+            }
+
+            if(header.rBorder<0 || header.rBorder>header.xPixel){
+                throw new ArgumentOutOfRangeException("header.rBorder");
+            }
+
 
             // The header is stored before the borders are set because the border setters check
             // against its xPixel.
