@@ -276,14 +276,7 @@ namespace FontManager.CmdHandler
             {
                 sxCharacterSet.Store(fileName);
             }
-            catch (IOException excptn)
-            {
-                System.Windows.MessageBox.Show(excptn.Message
-                                              , App.Resx.GetString("appName")
-                                              , MessageBoxButton.OK);
-                return (false);
-            }
-            catch (UnauthorizedAccessException excptn)
+            catch (Exception excptn) when (excptn is IOException || excptn is UnauthorizedAccessException)
             {
                 System.Windows.MessageBox.Show(excptn.Message
                                               , App.Resx.GetString("appName")
@@ -306,7 +299,7 @@ namespace FontManager.CmdHandler
                 this.SXCharSetHandler.FontFileName = fileName;
                 this.SXCharSetHandler.CharacterSet = sxCharacterSet;
             }
-            catch (IOException excptn)
+            catch (Exception excptn) when (excptn is IOException || excptn is UnauthorizedAccessException)
             {
                 System.Windows.MessageBox.Show(excptn.Message
                                               , App.Resx.GetString("appName")
@@ -317,14 +310,6 @@ namespace FontManager.CmdHandler
             catch (ArgumentException argExcptn)
             {
                 System.Windows.MessageBox.Show(argExcptn.Message
-                                              , App.Resx.GetString("appName")
-                                              , MessageBoxButton.OK
-                                              , MessageBoxImage.Error);
-                return (false);
-            }
-            catch (UnauthorizedAccessException accessExcptn)
-            {
-                System.Windows.MessageBox.Show(accessExcptn.Message
                                               , App.Resx.GetString("appName")
                                               , MessageBoxButton.OK
                                               , MessageBoxImage.Error);

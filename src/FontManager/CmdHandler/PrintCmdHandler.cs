@@ -185,15 +185,10 @@ namespace FontManager.CmdHandler
                     // associates with .xps.
                     Process.Start(fileName);
                 }
-                catch (IOException excptn)
+                catch (Exception excptn) when (excptn is IOException || excptn is UnauthorizedAccessException)
                 {
-                    // The cursor is restored here as well, since an IOException skips the restore
+                    // The cursor is restored here as well, since a failed write skips the restore
                     // in the try block.
-                    Mouse.OverrideCursor = prevCursor;
-                    System.Windows.MessageBox.Show(excptn.Message);
-                }
-                catch (UnauthorizedAccessException excptn)
-                {
                     Mouse.OverrideCursor = prevCursor;
                     System.Windows.MessageBox.Show(excptn.Message);
                 }
